@@ -399,6 +399,17 @@ public class World
   }
   
   
+  //**Moves each person one step between home and work; WorksAt.X == -1 means there is no work tile**
+  public void updatePeople()
+  {
+    foreach (Person p in peopleList)
+    {
+      Tile work = p.WorksAt.X == -1 ? null : gameGrid.Tiles[p.WorksAt.X, p.WorksAt.Y];
+      Tile home = gameGrid.Tiles[p.LivesAt.X, p.LivesAt.Y];
+      p.updateTick(ref work, ref home);
+    }
+  }
+
   public void payAndGetPaid()
   {
 	foreach(Person p in peopleList)
