@@ -75,12 +75,11 @@ namespace pencilCity
                 // the previous world stays as it was.
                 this.savedWorld = loadedSave.savedWorld;
             }
-            catch
+            finally
             {
-                MessageBox.Show("Load failed.");
+                // A file that is not a save throws on to the caller, which keeps its city.
+                fileReader.Close();
             }
-
-            fileReader.Close();
         }
     }
 }
