@@ -122,26 +122,14 @@ namespace Microsoft.Xna.Framework
     public class GameWindow
     {
         internal Form Form;
-        private string title = "";
 
-        public string Title
-        {
-            get { return title; }
-            set
-            {
-                title = value;
-                if (Form != null) Form.Text = value;
-            }
-        }
+        public string Title { get; set; }
     }
 
     public class GraphicsDeviceManager
     {
-        private readonly Game game;
-
         public GraphicsDeviceManager(Game game)
         {
-            this.game = game;
             game.GraphicsDeviceManager = this;
             PreferredBackBufferWidth = 800;
             PreferredBackBufferHeight = 480;
@@ -151,15 +139,14 @@ namespace Microsoft.Xna.Framework
         public int PreferredBackBufferHeight { get; set; }
         public GraphicsDevice GraphicsDevice { get; private set; }
 
-        // Makes the device on the first call, as XNA does, and sizes its back buffer and the window.
+        // Makes the device on the first call, as XNA does, and sizes its back buffer; Run sizes the
+        // window from it.
         public void ApplyChanges()
         {
             if (GraphicsDevice == null)
                 GraphicsDevice = new GraphicsDevice(PreferredBackBufferWidth, PreferredBackBufferHeight);
             else
                 GraphicsDevice.Resize(PreferredBackBufferWidth, PreferredBackBufferHeight);
-            if (game.Window.Form != null)
-                game.Window.Form.ClientSize = new System.Drawing.Size(PreferredBackBufferWidth, PreferredBackBufferHeight);
         }
     }
 
