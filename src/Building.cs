@@ -109,6 +109,9 @@ namespace pencilCity
         /// </summary>
         private double money = 30000;
 
+        // One generator for every building's starting bonus, so buildings made together differ.
+        private static Random bonusRand = new Random();
+
         // Getter and setter for variable money.
         public double Money
         {
@@ -238,7 +241,7 @@ namespace pencilCity
             this.TypeOfBuilding = buildingType;
             // Each building starts with 30000 plus a random bonus from 0 to 9999, so money falls
             // between 30000 and 39999.
-            this.money = this.money + new Random((int)DateTime.Now.Ticks).Next(10000);
+            this.money = this.money + bonusRand.Next(10000);
         }
     }
 }

@@ -115,8 +115,8 @@ namespace pencilCity
 
             visible = true;
 
-            // Runs one step at once, so a car on a two-node route is hidden as soon as it is
-            // built.
+            // Runs one step at once, so a car on a padded one-node route has reached its end
+            // as soon as it is built.
             updateTick();
         }
 
@@ -284,6 +284,10 @@ namespace pencilCity
                             routePos++;
                     }
                 }
+                // A one-node route is padded with a copy of its node, so there is nowhere to
+                // drive: step onto the copy, which ends the route.
+                else if (curr == next)
+                    routePos++;
             }
         }
 

@@ -323,18 +323,19 @@ namespace pencilCity
                 if (!mouseDownRight)
                 {
                     // Tiles are 32 px, and every fourth row and column (0, 4, 8, 12, 16) is road;
-                    // only non-road tiles can be selected. Example: pixel (100, 40) gives tile (3,
-                    // 1), a building.
+                    // only non-road tiles on the map can be selected. Example: pixel (100, 40)
+                    // gives tile (3, 1), a building.
                     Point temp = new Point(mouseState.X / 32, mouseState.Y / 32);
-                    if (!((temp.X % 4 == 0) || (temp.Y % 4 == 0))) //roads
+                    bool onMap = mouseState.X >= 0 && mouseState.X <= 512 && mouseState.Y >= 0 && mouseState.Y <= 512;
+                    if (onMap && !((temp.X % 4 == 0) || (temp.Y % 4 == 0))) //roads
                     {
                         worldControl.SelectedTile = temp;
                         populateUsageList();
                     }
                     clickMenu.setMenuLocation(new Vector2(mouseState.X, mouseState.Y));
-                    // The menu only opens over building tiles; its location is still moved for
-                    // road clicks but it stays closed.
-                    if (!((mouseState.X / 32 % 4 == 0) || (mouseState.Y / 32 % 4 == 0))) clickMenu.Open = true;
+                    // The menu only opens over building tiles of the map; its location is still
+                    // moved for other clicks but it stays closed.
+                    if (onMap && !((mouseState.X / 32 % 4 == 0) || (mouseState.Y / 32 % 4 == 0))) clickMenu.Open = true;
                 }
                 mouseDownRight = true;
             }

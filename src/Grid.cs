@@ -152,8 +152,8 @@ namespace pencilCity
             {
                 for (int i = 0; i < height; i++)
                 {
-                    // The id is built as i*4+j.
-                    num = i * 4 + j;
+                    // The id is built as i*width+j, row by row, so every tile has its own.
+                    num = i * width + j;
 
                     // Tiles where both coordinates are multiples of 4 are intersections. On the
                     // bottom and top edges and the side columns they get three-way T shapes
@@ -202,11 +202,11 @@ namespace pencilCity
             }
 
             // The four corners are overwritten last, so they get corner pieces instead of the T
-            // shapes set in the loop.
-            Tiles[0, 0] = new Road(num, new Point(0, 0), RoadTileType.Crb);
-            Tiles[0, height - 1] = new Road(num, new Point(0, height - 1), RoadTileType.Ctr);
-            Tiles[width - 1, 0] = new Road(num, new Point(width - 1, 0), RoadTileType.Clb);
-            Tiles[width - 1, height - 1] = new Road(num, new Point(width - 1, height - 1), RoadTileType.Clt);
+            // shapes set in the loop, and keep the ids the loop gave them.
+            Tiles[0, 0] = new Road(Tiles[0, 0].NodeID, new Point(0, 0), RoadTileType.Crb);
+            Tiles[0, height - 1] = new Road(Tiles[0, height - 1].NodeID, new Point(0, height - 1), RoadTileType.Ctr);
+            Tiles[width - 1, 0] = new Road(Tiles[width - 1, 0].NodeID, new Point(width - 1, 0), RoadTileType.Clb);
+            Tiles[width - 1, height - 1] = new Road(Tiles[width - 1, height - 1].NodeID, new Point(width - 1, height - 1), RoadTileType.Clt);
         }
 
         /// <summary>

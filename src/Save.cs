@@ -39,10 +39,10 @@ namespace pencilCity
                 // The Save object itself is serialized, so the XML root is the Save type and the
                 // world is nested inside it.
                 XmlSerializer serializer = new XmlSerializer(this.GetType());
-                StreamWriter fileWriter = new StreamWriter(fileName);
-
-                serializer.Serialize(fileWriter, this);
-                fileWriter.Close();
+                using (StreamWriter fileWriter = new StreamWriter(fileName))
+                {
+                    serializer.Serialize(fileWriter, this);
+                }
             }
             catch
             {

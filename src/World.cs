@@ -262,8 +262,8 @@ public class World
 	Building curBuilding = (Building)GameGrid.Tiles[SelectedTile.X, SelectedTile.Y]; 
 	if(item == 0)
 	{
-		// buy a building
-		if(User.Money < (curBuilding.Levels * 15000 * curBuilding.Levels / 2)) return;
+		// buy a building, unless the player owns it already or it is the government's
+		if(curBuilding.PlayerOwned || curBuilding.TypeOfBuilding == BuildingType.Government || User.Money < (curBuilding.Levels * 15000 * curBuilding.Levels / 2)) return;
 		curBuilding.PlayerOwned = true;
 		curBuilding.Money = 0;
 		User.Money -= (curBuilding.Levels * 15000 * curBuilding.Levels / 2);
@@ -271,8 +271,8 @@ public class World
   	}
 	else if(item == 1)
     {
-		// public improvement
-		if(cityMayor.Money < (curBuilding.Levels*25000)) return;
+		// public improvement, not of privately owned buildings
+		if(curBuilding.PlayerOwned || cityMayor.Money < (curBuilding.Levels*25000)) return;
 		// This adds countdown steps to UpgradeTicker. It is decremented once per economy tick in
 		// updateBuildings, and the level rises when it reaches 0.
 		curBuilding.UpgradeTicker += (curBuilding.Levels * 7);
@@ -280,8 +280,8 @@ public class World
 	}
 	else if(item == 2)
 	{
-		// improve a building
-		if(User.Money < (curBuilding.Levels * 15000)) return;
+		// improve a building the player owns
+		if(!curBuilding.PlayerOwned || User.Money < (curBuilding.Levels * 15000)) return;
 		curBuilding.UpgradeTicker += (curBuilding.Levels * 7);
 		User.Money -= (curBuilding.Levels * 15000);
 	}

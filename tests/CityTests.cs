@@ -41,6 +41,7 @@ namespace Tests
                     Assert.All(b.Residents, id => Assert.Equal(new Point(x, y), world.PeopleList[id].LivesAt));
                 }
             Assert.Equal(144, buildings);
+            Assert.Equal(289, tiles.Cast<Tile>().Select(t => t.NodeID).Distinct().Count());
             // The player's building is the first commercial one in the array's order (column by column).
             foreach (Tile t in tiles)
                 if (first == null && t is Building && ((Building)t).TypeOfBuilding == BuildingType.Commercial) first = (Building)t;

@@ -117,10 +117,17 @@ namespace Tests
         }
 
         [Fact]
-        public void MenuBuysAndUpgradesOnlyWithEnoughMoney()
+        public void MenuBuysAndUpgradesOnlyWithEnoughMoneyAndAsTheTipsSay()
         {
             World world = CityTests.NewCity();
-            Building b = buildings(world).First(x => !x.PlayerOwned && x.UpgradeTicker < 0 && x.Money < 25000 * x.Levels + 7500);
+            Building gov = buildings(world).First(x => x.TypeOfBuilding == BuildingType.Government);
+            double money = world.User.Money;
+            world.SelectedTile = gov.Location;
+            world.ActOnMenu(0);
+            Assert.False(gov.PlayerOwned);
+            Assert.Equal(money, world.User.Money);
+
+            Building b = buildings(world).First(x => !x.PlayerOwned && x.TypeOfBuilding != BuildingType.Government && x.UpgradeTicker < 0 && x.Money < 25000 * x.Levels + 7500);
             world.SelectedTile = b.Location;
             int price = b.Levels * 15000 * b.Levels / 2;
 
@@ -130,23 +137,35 @@ namespace Tests
             Assert.Equal(price - 1, world.User.Money);
             Assert.Single(world.User.BuildingsOwned);
 
+            // The mayor upgrades it while it is the city's; the player can not.
             world.User.Money = price + 15000 * b.Levels;
+            world.ActOnMenu(2);
+            Assert.Equal(price + 15000 * b.Levels, world.User.Money);
+            Assert.Equal(-1, b.UpgradeTicker);
+            double treasury = world.CityMayor.Money;
+            world.ActOnMenu(1);
+            Assert.Equal(treasury - 25000 * b.Levels, world.CityMayor.Money);
+            Assert.Equal(b.Levels * 7 - 1, b.UpgradeTicker);
+            world.CityMayor.Money = 25000 * b.Levels - 1;
+            world.ActOnMenu(1);
+            Assert.Equal(b.Levels * 7 - 1, b.UpgradeTicker);
+
             world.ActOnMenu(0);
             Assert.True(b.PlayerOwned);
             Assert.Equal(0, b.Money);
             Assert.Equal(15000 * b.Levels, world.User.Money);
             Assert.Contains(b.Location, world.User.BuildingsOwned);
+            // Bought once: buying again charges nothing.
+            world.ActOnMenu(0);
+            Assert.Equal(15000 * b.Levels, world.User.Money);
+            Assert.Equal(2, world.User.BuildingsOwned.Count);
 
-            // Personal upgrade, then one by the mayor: each adds its countdown to the ticker.
+            // Now the player's: the mayor can not upgrade it, the player can.
+            world.CityMayor.Money = 25000 * b.Levels;
+            world.ActOnMenu(1);
+            Assert.Equal(25000 * b.Levels, world.CityMayor.Money);
             world.ActOnMenu(2);
             Assert.Equal(0, world.User.Money);
-            Assert.Equal(b.Levels * 7 - 1, b.UpgradeTicker);
-            double treasury = world.CityMayor.Money;
-            world.ActOnMenu(1);
-            Assert.Equal(treasury - 25000 * b.Levels, world.CityMayor.Money);
-            Assert.Equal(b.Levels * 14 - 1, b.UpgradeTicker);
-            world.CityMayor.Money = 25000 * b.Levels - 1;
-            world.ActOnMenu(1);
             Assert.Equal(b.Levels * 14 - 1, b.UpgradeTicker);
 
             int level = b.Levels;

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using pencilCity;
 using WMPLib;
 using Xunit;
@@ -75,9 +77,8 @@ namespace Tests
         public void RightClickMenuBuysTheBuildingUnderIt()
         {
             World world = CityTests.NewCity();
-            Point tile = new Point(5, 5);
-            if (((Building)world.GameGrid.Tiles[5, 5]).PlayerOwned) tile = new Point(13, 13);
-            Building building = (Building)world.GameGrid.Tiles[tile.X, tile.Y];
+            Building building = world.GameGrid.Tiles.Cast<Tile>().OfType<Building>().First(b => !b.PlayerOwned && b.TypeOfBuilding != BuildingType.Government);
+            Point tile = building.Location;
             double money = world.User.Money;
 
             // As populateClickMenu, then a right press on the tile's pixel.
@@ -106,6 +107,28 @@ namespace Tests
             Assert.True(building.PlayerOwned);
             Assert.Equal(money - building.Levels * 15000 * building.Levels / 2, world.User.Money);
             Assert.Contains(tile, world.User.BuildingsOwned);
+        }
+
+        [Fact]
+        public void RightClickOffTheMapSelectsNoTileAndOpensNoMenu()
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            using (pencilCity.Game game = new pencilCity.Game())
+            {
+                BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance, set = BindingFlags.NonPublic | BindingFlags.Static;
+                typeof(pencilCity.Game).GetMethod("Initialize", flags).Invoke(game, null);
+                World world = (World)typeof(pencilCity.Game).GetField("worldControl", flags).GetValue(game);
+                RightClickMenu menu = (RightClickMenu)typeof(pencilCity.Game).GetField("clickMenu", flags).GetValue(game);
+
+                // A right press on the city panel, right of the 17 map tiles, then its release.
+                typeof(Mouse).GetMethod("Move", set).Invoke(null, new object[] { 560, 40 });
+                typeof(Mouse).GetMethod("SetButton", set).Invoke(null, new object[] { System.Windows.Forms.MouseButtons.Right, ButtonState.Pressed });
+                typeof(pencilCity.Game).GetMethod("checkMouseInput", flags).Invoke(game, null);
+                Assert.Equal(new Point(1, 1), world.SelectedTile);
+                Assert.False(menu.Open);
+                typeof(Mouse).GetMethod("SetButton", set).Invoke(null, new object[] { System.Windows.Forms.MouseButtons.Right, ButtonState.Released });
+                typeof(pencilCity.Game).GetMethod("checkMouseInput", flags).Invoke(game, null);
+            }
         }
 
         [Fact]

@@ -74,6 +74,11 @@ namespace Tests
             Assert.True(behind.Moving && behind.PosXY.X > waiting.X);
             for (int i = 0; i < 200 && world.CarList.Count > 0; i++) world.updateCars();
             Assert.Empty(world.CarList);
+
+            // Origin and destination on the same tile: the car has arrived and goes.
+            world.addCar(-1, new Point(2, 0), new Point(2, 0));
+            for (int i = 0; i < 3; i++) world.updateCars();
+            Assert.Empty(world.CarList);
         }
     }
 }
