@@ -347,23 +347,23 @@ namespace pencilCity
         // Automatically converts any point into a road
         private Point adjustToRoad(Point p)
         {
-            // nep is a copy, so the intersection branch below changes p and not nep; the point
-            // returned keeps the intersection.
-            Point nep = new Point(p.X, p.Y);
+            // adjusted is a copy, so the intersection branch below changes p and not adjusted;
+            // the point returned keeps the intersection.
+            Point adjusted = new Point(p.X, p.Y);
 
             // x% of 1 or 3 = header
             // y% of 1 or 3 = the sidewalk.
 
             if (p.X % 4 == 1)
-                nep.X -= 1;
+                adjusted.X -= 1;
             else if (p.X % 4 == 3)
-                nep.X += 1;
+                adjusted.X += 1;
             else if (p.Y % 4 == 1)
-                nep.Y -= 1;
+                adjusted.Y -= 1;
             else if (p.Y % 4 == 3)
-                nep.Y += 1;
+                adjusted.Y += 1;
             else if (p.X % 4 == 2 && p.Y % 4 == 2)
-                nep.X += 2;
+                adjusted.X += 2;
             else if (p.X % 4 == 0 && p.Y % 4 == 0)
             {
                 if (p.X == 15)
@@ -372,7 +372,7 @@ namespace pencilCity
                     p.X += 1; // Intersection, just move another tile.
             }
 
-            return nep;
+            return adjusted;
         }
     }
 }

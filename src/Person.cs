@@ -525,58 +525,58 @@ namespace pencilCity
         {
             // Route points are pixel positions. Each tile is 32 px, and tile indices divisible by
             // 4 are roads.
-            Point nep = new Point(p.X * 32, p.Y * 32);
+            Point adjusted = new Point(p.X * 32, p.Y * 32);
 
             // Determine which wall section it's closest to and snap it to the sidewalk.
             if (p.X % 4 == 1 && p.Y % 4 == 1)
             {
-                nep.Y += 14;
-                nep.X -= 3;
+                adjusted.Y += 14;
+                adjusted.X -= 3;
             }
             else if (p.X % 4 == 2 && p.Y % 4 == 1)
             {
-                nep.Y -= 3;
-                nep.X += 14;
+                adjusted.Y -= 3;
+                adjusted.X += 14;
             }
             else if (p.X % 4 == 3 && p.Y % 4 == 1)
             {
-                nep.Y += 14;
-                nep.X += 33;
+                adjusted.Y += 14;
+                adjusted.X += 33;
             }
             else if (p.X % 4 == 1 && p.Y % 4 == 2)
             {
-                nep.Y += 14;
-                nep.X -= 3;
+                adjusted.Y += 14;
+                adjusted.X -= 3;
             }
             else if (p.X % 4 == 2 && p.Y % 4 == 2)
             {
-                nep.Y += 14;
-                nep.X -= 35;
+                adjusted.Y += 14;
+                adjusted.X -= 35;
             }
             else if (p.X % 4 == 3 && p.Y % 4 == 2)
             {
-                nep.Y += 14;
-                nep.X += 33;
+                adjusted.Y += 14;
+                adjusted.X += 33;
             }
             else if (p.X % 4 == 1 && p.Y % 4 == 3)
             {
-                nep.Y += 33;
-                nep.X += 14;
+                adjusted.Y += 33;
+                adjusted.X += 14;
             }
             else if (p.X % 4 == 2 && p.Y % 4 == 3)
             {
-                nep.Y += 33;
-                nep.X += 14;
+                adjusted.Y += 33;
+                adjusted.X += 14;
             }
             else if (p.X % 4 == 3 && p.Y % 4 == 3)
             {
-                nep.Y += 33;
-                nep.X += 14;
+                adjusted.Y += 33;
+                adjusted.X += 14;
             }
 
             // If either coordinate is a road index (mod 4 == 0), no case matches and the corner of
             // the tile is returned unchanged.
-            return nep;
+            return adjusted;
         }
 
         // Does an X-Y search
