@@ -626,8 +626,7 @@ namespace pencilCity
             int i = 0;
             foreach (Point p in route.Directions)
             {
-                Vector2 temp = new Vector2(p.X * 32 + 7, p.Y * 32 + 15);
-                spriteBatch.DrawString(font, "(" + i.ToString() + ")", new Vector2(temp.X, temp.Y), Microsoft.Xna.Framework.Color.Green);
+                spriteBatch.DrawString(font, "(" + i.ToString() + ")", new Vector2(p.X * 32 + 7, p.Y * 32 + 15), Microsoft.Xna.Framework.Color.Green);
                 i++;
             }
             spriteBatch.End();
@@ -747,7 +746,7 @@ namespace pencilCity
                 ProcessStartInfo s = new ProcessStartInfo(filename);
                 // The process start is wrapped so a failure to open the link never stops the game.
                 s.CreateNoWindow = true;
-                Process p = Process.Start(s);
+                Process.Start(s);
             }
             catch { }
         }

@@ -232,8 +232,7 @@ public class World
 		}
 	}
 	// Divides by a fixed 144, not by the number of building tiles counted above.
-	currBuildingCash /= 144;
-	avgBuildingCash = currBuildingCash;
+	avgBuildingCash = currBuildingCash / 144;
 	avgBuildingLevel = currBuildingLevel / 144;
   }
 
