@@ -10,6 +10,11 @@ namespace pencilCity
     public class Building : Tile
     {
         /// <summary>
+        /// One generator for every building's starting bonus, so buildings made together differ.
+        /// </summary>
+        private static Random bonusRand = new Random();
+
+        /// <summary>
         /// This is the type of building that is built here.
         /// </summary>
         private BuildingType typeOfBuilding;
@@ -108,9 +113,6 @@ namespace pencilCity
         /// This is the amount of money that this building has.
         /// </summary>
         private double money = 30000;
-
-        // One generator for every building's starting bonus, so buildings made together differ.
-        private static Random bonusRand = new Random();
 
         // Getter and setter for variable money.
         public double Money
